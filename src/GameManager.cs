@@ -36,6 +36,13 @@ public class GlobalEnum
 		STATUS_ARREST,
 		STATUS_RETURN
 	}
+	/// <summary>
+	/// Values are car ids, as the saved ChoiceCar holds.
+	/// </summary>
+	public enum CAR_TYPE
+	{
+		BIKE = 10001
+	}
 	public enum FINISH_TYPE
 	{
 		MOTOR_BOAT,

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 
-public class DBTableInfo
+public class TableInfo
 {
     public string key;
     public string value;

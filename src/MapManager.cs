@@ -51,18 +51,15 @@ public class MapManager : MonoBehaviour
 
 	void Start()
 	{
-		if(Instance != null)
-		{
-			DontDestroyOnLoad(gameObject);
-		}
-		else
+		// The map belongs to its level and is not kept across loads, so a finished map never
+		// stands in for the next round's.
+		if(Instance == null)
 		{
 			Instance = FindObjectOfType(typeof(MapManager)) as MapManager;
 			if (null == Instance)
 			{
 				Instance = new GameObject("MapManager").AddComponent<MapManager>();
 			}
-			DontDestroyOnLoad(gameObject);
 		}
 
 		_anim = GetComponent<Animation> ();

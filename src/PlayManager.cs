@@ -81,7 +81,7 @@ public class PlayManager : MonoBehaviour
         if (_mapManager.IsPlay())
         {
             // A bike choice keeps the walking path even while _isGetIn is set.
-            if (DataManager.PlayerDB.choiceCar != GlobalEnum.CAR_TYPE.BIKE && _isGetIn)
+            if (DataManager.PlayerDB.choiceCar != (int)GlobalEnum.CAR_TYPE.BIKE && _isGetIn)
             {
                 CarSystem();
             }
