@@ -31,8 +31,8 @@ public class AdMobManager : MonoBehaviour
 	
 		// Initialize runs in Awake, so ads are set up before any Start can request one.
 		Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID");
-		if(Instance != null) {
-			DontDestroyOnLoad(this.gameObject);
+		if(Instance != null && Instance != this) {
+			Destroy(this.gameObject);
 		}
 		else {
 			Instance = FindObjectOfType(typeof(AdMobManager)) as AdMobManager;

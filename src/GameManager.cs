@@ -198,8 +198,8 @@ public class GameManager : MonoBehaviour
 
 	void Start()
 	{
-		if(Instance != null) {
-			DontDestroyOnLoad(this.gameObject);
+		if(Instance != null && Instance != this) {
+			Destroy(this.gameObject);
 		}
 		else {
 			Instance = FindObjectOfType(typeof(GameManager)) as GameManager;

@@ -82,7 +82,7 @@ public class MapManager : MonoBehaviour
 
 		_step = GlobalEnum.GAME_STEP.READY;
 		_anim.Play ("Ready");
-		// A choiceCar of 0 spawns no car, and _player keeps its existing car setup.
+		// A choiceCar of 0 spawns no car, and a car already set on _player is initialized instead.
 		if((int)DataManager.PlayerDB.choiceCar != 0)
 		{
 			GameObject car = Instantiate(Resources.Load("Prefab/Car/Car_" + DataManager.PlayerDB.choiceCar)) as GameObject;
@@ -93,6 +93,10 @@ public class MapManager : MonoBehaviour
 			_player.CarInitialize();
 
 			carScript.Initialize(_camera, _arrow, _player);
+		}
+		else if(_player._carManager != null)
+		{
+			_player.CarInitialize();
 		}
 
 		_caughtCnt = 0;

@@ -127,9 +127,9 @@ public class NPCMove : MonoBehaviour
     {
         if (col.CompareTag("Player") || _playManager._isGetIn && col.CompareTag("Car"))
         {
-            // Leaving the trigger ends the chase only beyond _searchDistance, or beyond
+            // Leaving the trigger ends the chase only beyond _searchDistance while walking, or beyond
             // _searchCarDistance while driving. Closer exits keep the lock-on.
-            if (Vector3.Distance(this.transform.localPosition, col.gameObject.transform.localPosition) > _searchDistance || _playManager._isGetIn && Vector3.Distance(this.transform.localPosition, col.gameObject.transform.localPosition) > _searchCarDistance)
+            if (!_playManager._isGetIn && Vector3.Distance(this.transform.localPosition, col.gameObject.transform.localPosition) > _searchDistance || _playManager._isGetIn && Vector3.Distance(this.transform.localPosition, col.gameObject.transform.localPosition) > _searchCarDistance)
             {
                 Debug.Log("경계 해제");
                 _nav.speed = _walkSpeed;

@@ -52,8 +52,7 @@ public class PlayerDB
     {
         userCar.Clear();
 
-        // On first launch this only writes defaults. userCar stays empty and gold/choiceCar keep
-        // their in-memory values until Load runs again.
+        // On first launch this writes the defaults, then loads them.
         if (ObscuredPrefs.GetBool("IsPlay"))
         {
             gold = ObscuredPrefs.GetInt("Gold");
@@ -76,6 +75,7 @@ public class PlayerDB
         else
         {
             RegisterCheck();
+            Load();
         }
     }
 

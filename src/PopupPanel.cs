@@ -26,8 +26,8 @@ public class PopupPanel : MonoBehaviour
 	{
 		// anim is set only in Start, so ShowMsg depends on Start having run.
 		anim = GetComponent<Animation>();
-		if(Instance != null) {
-			DontDestroyOnLoad(this.gameObject);
+		if(Instance != null && Instance != this) {
+			Destroy(this.gameObject);
 		}
 		else {
 			Instance = FindObjectOfType(typeof(PopupPanel)) as PopupPanel;

@@ -32,8 +32,8 @@ public class SoundManager : MonoBehaviour
 		// The AudioSource is taken from this object in Start, so PlaySound depends on Start having
 		// run.
 		_audioSource = gameObject.GetComponent<AudioSource>();
-		if(Instance != null) {
-			DontDestroyOnLoad(this.gameObject);
+		if(Instance != null && Instance != this) {
+			Destroy(this.gameObject);
 		}
 		else {
 			Instance = FindObjectOfType(typeof(SoundManager)) as SoundManager;

@@ -26,8 +26,8 @@ public class StatusPanel : MonoBehaviour
 	void Start()
 	{
 		
-		if(Instance != null) {
-			DontDestroyOnLoad(this.gameObject);
+		if(Instance != null && Instance != this) {
+			Destroy(this.gameObject);
 		}
 		else {
 			Instance = FindObjectOfType(typeof(StatusPanel)) as StatusPanel;
