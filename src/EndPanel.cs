@@ -1,3 +1,4 @@
+using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 
 public class EndPanel : MonoBehaviour 
@@ -23,8 +24,8 @@ public class EndPanel : MonoBehaviour
 		{
 			_winPanel.SetActive(true);
 
-			// Seconds are split into minutes and seconds, each padded to two digits; 185 gives "03
-			// : 05".
+			// Seconds are split into minutes and seconds, each padded to two digits; 185 gives
+			// "03 : 05".
 			_timeLabel.text = (second / 60).ToString("00") + " : " + (second % 60).ToString("00");
 			_caughtLabel.text = caughtCnt.ToString();
 			// Distance is scaled by 0.1 and truncated; 1234.7 units shows as 123Km.
@@ -32,13 +33,12 @@ public class EndPanel : MonoBehaviour
 			_distanceLabel.text = calculDistance.ToString() + "Km";
 			// Reward = base gold + (180 - seconds) - 10 per catch + 10 per Km. Past 180 seconds
 			// the time term goes negative, so the total can drop below the base.
-			CodeStage.AntiCheat.ObscuredTypes.ObscuredInt reward = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)((int)DataManager.inGameDB._rewardGold + (180 - second) - caughtCnt * 10 + calculDistance * 10);
+			ObscuredInt reward = DataManager.inGameDB._rewardGold + (180 - second) - caughtCnt * 10 + calculDistance * 10;
 			_coinLabel.text = reward.ToString();
 
-			PlayerDB playerDB = DataManager.PlayerDB;
 			// The reward is added to saved gold and written at once, so each call with isWin true
 			// pays out again.
-			playerDB.gold = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)((int)playerDB.gold + (int)reward);
+			DataManager.PlayerDB.gold += reward;
 			DataManager.PlayerDB.Save();
 		}
 		else
