@@ -66,10 +66,10 @@ public class MapManager : MonoBehaviour
 
 		// Indices in inGameDB are 1-based; GetComponentsInChildren puts the parent first, and
 		// RemoveAt(0) leaves only the child points.
-		_targetPos = new List<Transform>(_targetPoint[(int)DataManager.inGameDB._targetIdx - 1].GetComponentsInChildren<Transform>());
+		_targetPos = new List<Transform>(_targetPoint[DataManager.inGameDB._targetIdx - 1].GetComponentsInChildren<Transform>());
 		_targetPos.RemoveAt(0);
 
-		_destinationPos = new List<Transform>(_finishPoint[(int)DataManager.inGameDB._destinationIdx - 1].GetComponentsInChildren<Transform>());
+		_destinationPos = new List<Transform>(_finishPoint[DataManager.inGameDB._destinationIdx - 1].GetComponentsInChildren<Transform>());
 		_destinationPos.RemoveAt(0);
 
 		// Random.Range with int bounds excludes the max, so any child can be picked. An empty
@@ -83,7 +83,7 @@ public class MapManager : MonoBehaviour
 		_step = GlobalEnum.GAME_STEP.READY;
 		_anim.Play ("Ready");
 		// A choiceCar of 0 spawns no car, and a car already set on _player is initialized instead.
-		if((int)DataManager.PlayerDB.choiceCar != 0)
+		if(DataManager.PlayerDB.choiceCar != 0)
 		{
 			GameObject car = Instantiate(Resources.Load("Prefab/Car/Car_" + DataManager.PlayerDB.choiceCar)) as GameObject;
 			car.transform.localPosition = new Vector3(-21f, 0, 374f);

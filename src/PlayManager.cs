@@ -144,7 +144,7 @@ public class PlayManager : MonoBehaviour
                        this._hpProgressBar.gameObject.SetActive(true);
 
                     this._hpProgressBar.value = progressValue;
-                    this._hpLabel.text = ((int)(float)maxHp - (int)(float)hp).ToString();
+                    this._hpLabel.text = ((int)maxHp - (int)hp).ToString();
                 }
                 else
                 {

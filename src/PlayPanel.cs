@@ -1,5 +1,4 @@
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine.Advertisements;
 
 /// <summary>
@@ -49,7 +48,7 @@ public class PlayPanel : MonoBehaviour
 			// The integer max is exclusive, so any mission can be drawn and the five may repeat.
 			// An empty array throws when it is indexed below.
 			int randomIndex = Random.Range(0, DataManager.missionDB._missionData.Length);
-			GameObject item = (GameObject)NGUITools.AddChild(_grid.gameObject ,(GameObject)Resources.Load("Prefab/Lobby/MissionItem") );
+			GameObject item = NGUITools.AddChild(_grid.gameObject ,(GameObject)Resources.Load("Prefab/Lobby/MissionItem") );
 			item.GetComponent<MissionItem>().Initialize(DataManager.missionDB._missionData[randomIndex], this.gameObject.GetComponent<PlayPanel>());
 		}
 		_grid.repositionNow = true;
