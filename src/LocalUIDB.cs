@@ -17,11 +17,10 @@ public class LocalUIDB
     {
         // Asset name depends on the app language; a missing file yields null here.
         TextAsset _textAsset = (TextAsset)Resources.Load("Json/LocalJson_" + GameManager.instance.GetAppLanguage(), typeof(TextAsset));
-        var phaseData = _textAsset.text;
         
         // This fills the instance registered in DataManager, so call it through
         // DataManager.localization.
-        DataManager.localization.table = JsonMapper.ToObject<TableInfo[]>(phaseData);
+        DataManager.localization.table = JsonMapper.ToObject<TableInfo[]>(_textAsset.text);
         
         DataManager.localization.LoadByLocalTxt();
     }

@@ -38,8 +38,7 @@ public class NPCMove : MonoBehaviour
         {
             _npcStatus = GlobalEnum.NPC_STATUS.STATUS_MOVE;
 
-            Transform[] transforms = this._pointObject.GetComponentsInChildren<Transform>();
-            _points = new List<Transform>(transforms);
+            _points = new List<Transform>(this._pointObject.GetComponentsInChildren<Transform>());
             // GetComponentsInChildren returns _pointObject's own transform first, so it is dropped
             // and only the child waypoints remain, in hierarchy order.
             _points.RemoveAt(0);
