@@ -1,5 +1,5 @@
 // Stand-in for the Anti-Cheat Toolkit's obscured types and prefs: the values are held and saved
-// plainly, since no job needs the encryption.
+// plainly, since nothing here needs the encryption.
 using UnityEngine;
 
 namespace CodeStage.AntiCheat.ObscuredTypes

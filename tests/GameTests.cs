@@ -9,7 +9,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job as a player runs it: the example's levels, typed commands, a new prefs folder.
+/// Each feature as a player runs it: the example's levels, typed commands, a new prefs folder.
 /// </summary>
 public class GameTests : IDisposable
 {
