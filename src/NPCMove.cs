@@ -126,9 +126,9 @@ public class NPCMove : MonoBehaviour
     {
         if (col.CompareTag("Player") || _playManager._isGetIn && col.CompareTag("Car"))
         {
-            // Leaving the trigger ends the chase only beyond _searchDistance while walking, or beyond
-            // _searchCarDistance while driving. Closer exits keep the lock-on.
-            if (!_playManager._isGetIn && Vector3.Distance(this.transform.localPosition, col.gameObject.transform.localPosition) > _searchDistance || _playManager._isGetIn && Vector3.Distance(this.transform.localPosition, col.gameObject.transform.localPosition) > _searchCarDistance)
+            // Leaving the trigger ends the chase only beyond _searchDistance while walking, or
+            // beyond _searchCarDistance while driving. Closer exits keep the lock-on.
+            if (Vector3.Distance(this.transform.localPosition, col.gameObject.transform.localPosition) > (_playManager._isGetIn ? _searchCarDistance : _searchDistance))
             {
                 Debug.Log("경계 해제");
                 _nav.speed = _walkSpeed;
